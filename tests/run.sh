@@ -5,24 +5,31 @@ export LC_ALL=C.UTF-8
 dotnet build src/Client -v q -nologo || exit 1
 tmp=$(mktemp -d)
 mkfifo "$tmp/in"
-bash stubs/server.sh & server=$!
 trap 'kill $client $server 2>/dev/null; rm -rf "$tmp"' EXIT
-for _ in $(seq 300); do (: > /dev/tcp/127.0.0.1/4444) 2>/dev/null && break; sleep 0.1; done
 mono src/Client/bin/Debug/net48/Client.exe < "$tmp/in" > "$tmp/out" 2>&1 & client=$!
 exec 3> "$tmp/in"
 trap "" PIPE # a client that has died fails its jobs below instead of ending the script
 passed=0 failed=0
-expect() { # job, text that the output must come to hold within 30 s
+say() { seen=$(stat -c %s "$tmp/out"); echo "$1" >&3; }
+expect() { # job, text that the output since the last line must come to hold within 30 s
   for _ in $(seq 300); do
-    [[ $(< "$tmp/out") == *"$2"* ]] && { passed=$((passed + 1)); return; }
+    [[ $(tail -c +$((seen + 1)) "$tmp/out") == *"$2"* ]] && { passed=$((passed + 1)); return; }
     sleep 0.1
   done
   failed=$((failed + 1)); echo "FAILED: $1"
 }
-echo 1 >&3; expect connect 'Подключено'
-echo 'Привет, сервер' >&3; expect send 'Отправлено'
+say 'Привет'; expect 'send before connect' 'Не подключено'
+say 2; expect 'disconnect before connect' 'Не подключено'
+say 1; expect 'connect with no server' 'Не удалось подключиться'
+bash stubs/server.sh 3>&- & server=$!
+for _ in $(seq 300); do (: > /dev/tcp/127.0.0.1/4444) 2>/dev/null && break; sleep 0.1; done
+say 1; expect connect 'Подключено'
+say 'Привет, сервер'; expect send 'Отправлено'
 expect receive $'Сообщение:\nПривет, сервер\nEND'
-echo 2 >&3; expect disconnect 'Отключен'
+say 2; expect disconnect 'Отключен'
+say 1; expect reconnect 'Подключено'
+exec 3>&-
+timeout 30 tail --pid=$client -f /dev/null && wait $client && passed=$((passed + 1)) || { failed=$((failed + 1)); echo 'FAILED: end of input'; }
 [ "$failed" -eq 0 ] || cat "$tmp/out"
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ]

@@ -14,6 +14,8 @@ namespace Clien
             {
                 
                 var input = Console.ReadLine();
+                if (input == null)
+                    break;
                 if(input == "1")
                     Client.Connect(IPAddress.Loopback, 4444);
                 else if (input == "2")
@@ -27,22 +29,32 @@ namespace Clien
     class Client
     {
         static Socket client;
-        static bool isConnected;
+        static volatile bool isConnected;
         static Thread receive;
 
         public static void Connect(IPAddress ip, int port)
         {
             client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            client.Connect(ip, port);
+            try
+            {
+                client.Connect(ip, port);
+            }
+            catch (SocketException)
+            {
+                Console.WriteLine("Не удалось подключиться");
+                return;
+            }
+            isConnected = true;
 
             Console.WriteLine("Подключено");
             receive = new Thread(new ThreadStart(Receive));
+            receive.IsBackground = true;
             receive.Start();            
         }
 
         static void Receive()
         {
-            while (true)
+            while (isConnected)
             {
                 try
                 {
@@ -64,7 +76,13 @@ namespace Clien
 
         public static void Disconnect()
         {
-            receive.Abort();
+            if (!isConnected)
+            {
+                Console.WriteLine("Не подключено");
+                return;
+            }
+            isConnected = false;
+            receive.Join();
             client.Shutdown(SocketShutdown.Both);
             client.Disconnect(false);
             Console.WriteLine("Отключен");
@@ -72,6 +90,11 @@ namespace Clien
 
         public static void Send(string mes)
         {
+            if (!isConnected)
+            {
+                Console.WriteLine("Не подключено");
+                return;
+            }
             client.Send(Encoding.UTF8.GetBytes(mes + "\n"));
             Console.WriteLine("Отправлено");
         }
