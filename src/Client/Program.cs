@@ -47,7 +47,7 @@ namespace Clien
             isConnected = true;
 
             Console.WriteLine("Подключено");
-            receive = new Thread(new ThreadStart(Receive));
+            receive = new Thread(Receive);
             receive.IsBackground = true;
             receive.Start();            
         }
